@@ -519,6 +519,7 @@ public class GameEntry : MonoBehaviour
             if (vec.x == 0)
             {
                 vec = GameSetting.GetInstance().list_missionPos[i];
+                AddMissionPosition(missionIndex[i], vec);
             }
 
             Debug.Log("missionIndex[i]:" + missionIndex[i]);

@@ -164,6 +164,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         }
         // The last value is kept so the checks above fire once per change, not every frame.
         lastShowLuckAmmo = showLuckAmmo;
+        ProcessEventAboutShoot();
     }
 
     private void ProcessEventAboutShoot()

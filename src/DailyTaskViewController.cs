@@ -6,17 +6,19 @@ using UnityEngine;
 public class DailyTaskViewController : MonoBehaviour
 {
     public GameEntry gameEntry;
-    public UILabel[] taskLabels;
+    public UILabel tasksLabel;
 
     public void updateData()
     {
         DailyTaskController controller = GameSetting.GetInstance().dailyTaskController;
-        for (int i = 0; i < taskLabels.Length && i < controller.tasks.Length; ++i)
+        string text = "";
+        for (int i = 0; i < controller.tasks.Length; ++i)
         {
             int goal = DailyTaskController.goals[i];
             string state = controller.tasks[i].collected ? "collected" : "+" + DailyTaskController.rewards[i] + " gold";
-            taskLabels[i].text = "Finish " + goal + ": " + System.Math.Min(controller.tasks[i].progress, goal) + "/" + goal + " " + state;
+            text += (i > 0 ? " | " : "") + "finish " + goal + ": " + System.Math.Min(controller.tasks[i].progress, goal) + "/" + goal + " " + state;
         }
+        tasksLabel.text = text;
     }
 
     public void OnCollect()

@@ -263,6 +263,7 @@ namespace UnityEngine
         internal void unregister()
         {
             all.Remove(this);
+            activeSelf = false;
             foreach (Transform child in transform.children)
             {
                 child.gameObject.unregister();
@@ -675,7 +676,7 @@ namespace UnityEngine
 
         public void Play()
         {
-            Debug.Log("play " + (clip == null ? "nothing" : clip.name));
+            Debug.Log("play " + (clip == null ? gameObject.name : clip.name));
             isPlaying = loop;
         }
 

@@ -169,7 +169,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H9_BuyingAmmoTakesCashUnlessMeleeOrGolden()
+    public void H9_BuyingAmmoTakesCashUnlessAGoldenClipIsOn()
     {
         SnipUIManager hud = mission(0);
         run("OnBuyAmmo");

@@ -103,7 +103,7 @@ public static class Host
 
         if (level == "GamePanel")
         {
-            GameEntry gameEntry = (GameEntry)build(typeof(GameEntry));
+            fill(build(typeof(GameEntry)), main.transform);
             make(typeof(PlayerTutorialsController), "PlayerTutorials", null);
         }
         else if (isMissionScene(level))
@@ -144,10 +144,6 @@ public static class Host
     {
         GameObject root = new GameObject(mainType.Name);
         main = (MonoBehaviour)root.AddComponent(mainType);
-        if (mainType == typeof(GameEntry))
-        {
-            fill(main, root.transform);
-        }
         return main;
     }
 

@@ -498,7 +498,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
 			int decimalValue = (int)((ammo - intValue) * 100);
 			this.ammoLabel.text = intValue + ".";
 			
-			this.ammo2Label.text = decimalValue.ToString();
+			this.ammo2Label.text = decimalValue.ToString("00");
 
 			hasGoldenClipSign.gameObject.SetActive(false);
 		}

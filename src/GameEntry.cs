@@ -80,11 +80,11 @@ public class GameEntry : MonoBehaviour
         Debug.Log("AddMissionPosition :" + index);
         List<PlayerConfiguration.MissionInfo> newTempMissionInfoList = new List<PlayerConfiguration.MissionInfo>(GameSetting.GetInstance().playerConfiguration.missionInfoList);
 
-        PlayerConfiguration.MissionInfo tmp = new PlayerConfiguration.MissionInfo();
-        tmp.index = index;
-        tmp.x = position.x;
-        tmp.y = position.y;
-        newTempMissionInfoList.Add(tmp);
+        PlayerConfiguration.MissionInfo missionInfo = new PlayerConfiguration.MissionInfo();
+        missionInfo.index = index;
+        missionInfo.x = position.x;
+        missionInfo.y = position.y;
+        newTempMissionInfoList.Add(missionInfo);
         GameSetting.GetInstance().playerConfiguration.missionInfoList = newTempMissionInfoList.ToArray();
 
     }
@@ -152,24 +152,24 @@ public class GameEntry : MonoBehaviour
     int CheckLevelHardWeaponGiftId()
     {
 
-        List<int> list_rank55 = new List<int>() { };
+        List<int> offerIds = new List<int>();
 
         for (int id = 3; id <= 5; id++)
         {
             string offer_weapon_str = "offer_gift_package_pay_done_" + id;
             if (PlayerPrefs.GetInt(offer_weapon_str) == 0)
             {
-                list_rank55.Add(id);
+                offerIds.Add(id);
             }
         }
 
         int iIndex = -1;
-        if (list_rank55.Count == 0)
+        if (offerIds.Count == 0)
         {
             return iIndex;
         }
-        iIndex = UnityEngine.Random.Range(0, list_rank55.Count);
-        int iOfferId = list_rank55[iIndex];
+        iIndex = UnityEngine.Random.Range(0, offerIds.Count);
+        int iOfferId = offerIds[iIndex];
 
         return iOfferId ;
     }
@@ -179,25 +179,25 @@ public class GameEntry : MonoBehaviour
     /// </summary>
     int CheckFailWeaponGiftId()
     {
-        List<int> list_rank55 = new List<int>() {  };
+        List<int> offerIds = new List<int>();
 
         for (int id = 2; id <= 6; id++)
         {
             string offer_weapon_str = "offer_gift_package_pay_done_" + id;
             if (id == 6)
             {
-                list_rank55.Add(id);
+                offerIds.Add(id);
             }
             else if (PlayerPrefs.GetInt(offer_weapon_str) == 0)
             {
-                list_rank55.Add(id);
+                offerIds.Add(id);
 
             }
         }
 
 
-        int iIndex = UnityEngine.Random.Range(0, list_rank55.Count);
-        int iOfferId = list_rank55[iIndex];
+        int iIndex = UnityEngine.Random.Range(0, offerIds.Count);
+        int iOfferId = offerIds[iIndex];
 
         return iOfferId;
 
@@ -425,7 +425,7 @@ public class GameEntry : MonoBehaviour
 
         // With 20 slots and 5 completed missions counted from index 2: 2 + (int)(5 / 20 * 4) = 2 +
         // 1 = 3 buttons. The divisor is the full array length, including slots 0 and 1.
-        int missionGen = 2 + (int)((float)missionCount / (float)completedMission.Length * 4);
+        int missionGen = 2 + (int)((float)missionCount / completedMission.Length * 4);
         // No completed story missions means a single button, whatever the formula gave.
         if (missionCount == 0)
         {
@@ -467,45 +467,45 @@ public class GameEntry : MonoBehaviour
                 bool generated = false;
                 //generate new mission
 
-                foreach (PlayerConfiguration.MissionInfo missonPos in GameSetting.GetInstance().playerConfiguration.missionInfoList)
+                foreach (PlayerConfiguration.MissionInfo missionPos in GameSetting.GetInstance().playerConfiguration.missionInfoList)
                 {
-                    bool exist = true;
+                    bool isNew = true;
                     for (int j = 0; j < missionGen; ++j)
                     {
-                        // "exist" ends up false when the saved index is already one of this
+                        // "isNew" ends up false when the saved index is already one of this
                         // round's missions. The "> 0" check keeps a -1 slot from ever counting as
                         // a match.
-                        if (missionIndex[j] == missonPos.index && missionIndex[j] > 0)
+                        if (missionIndex[j] == missionPos.index && missionIndex[j] > 0)
                         {
-                            exist = false;
+                            isNew = false;
                         }
                     }
-                    if (exist)
+                    if (isNew)
                     {
-                        missionIndex[i] = missonPos.index;
+                        missionIndex[i] = missionPos.index;
                         generated = true;
                     }
                 }
 
                 if (!generated)
                 {
-                    bool useless = false;
+                    bool duplicate = false;
 
                     // Picks random indexes in [100, 145) until this one differs from every other
                     // slot. This ends only while that range holds more values than missionGen.
                     do
                     {
                         missionIndex[i] = UnityEngine.Random.Range(100, 145);
-                        useless = false;
+                        duplicate = false;
                         for (int j = 0; j < missionGen; ++j)
                         {
                             if (j != i && missionIndex[j] == missionIndex[i])
                             {
-                                useless = true;
+                                duplicate = true;
                             }
                         }
                     }
-                    while (useless);
+                    while (duplicate);
                 }
             }
         }
@@ -641,9 +641,9 @@ public class GameEntry : MonoBehaviour
     /// </summary>
     public void OnGiftOneMao()
     {
-        int offer_income_package = PlayerPrefs.GetInt("offer_gift_package_pay_done_" + 1);
+        int payDone = PlayerPrefs.GetInt("offer_gift_package_pay_done_" + 1);
 
-        if (offer_income_package == 1)
+        if (payDone == 1)
         {
             // already click
             return;
@@ -699,9 +699,9 @@ public class GameEntry : MonoBehaviour
     /// </summary>
     bool IsWeaponOfferDone( int _bill_id )
     {
-        int offer_income_package = PlayerPrefs.GetInt("offer_gift_package_pay_done_" + _bill_id);
+        int payDone = PlayerPrefs.GetInt("offer_gift_package_pay_done_" + _bill_id);
 
-        if (offer_income_package == 0)
+        if (payDone == 0)
         {
             return false;
         }
@@ -727,7 +727,6 @@ public class GameEntry : MonoBehaviour
             {
                 //超过24小时提示
                 InitGiftPackage(5);
-                System.DateTime now = System.DateTime.Now;
                 GameSetting.GetInstance().GiftTime = System.DateTime.Now;
 
                 PlayerPrefs.SetInt("firsttime", 1);
@@ -1115,27 +1114,25 @@ public class GameEntry : MonoBehaviour
         {
             shouldShowCameraEvent = false;
             //tutorials at 0
-            GameObject newMapButtonObject1 = null;
-            newMapButtonObject1 = Instantiate(killAllMapButton) as GameObject;
-            newMapButtonObject1.name = "Tutorials_Story_0";
-            newMapButtonObject1.transform.parent = mapButtonPanel;
-            newMapButtonObject1.transform.localScale = new Vector3(1f, 1f, 1f);
-            newMapButtonObject1.transform.localRotation = Quaternion.identity;
-            newMapButtonObject1.transform.localPosition = new Vector3(0f, 0f, -1f);
-            newMapButtonObject1.GetComponent<MapButton>().missionIndex = 0;
+            GameObject newMapButtonObject = Instantiate(killAllMapButton) as GameObject;
+            newMapButtonObject.name = "Tutorials_Story_0";
+            newMapButtonObject.transform.parent = mapButtonPanel;
+            newMapButtonObject.transform.localScale = new Vector3(1f, 1f, 1f);
+            newMapButtonObject.transform.localRotation = Quaternion.identity;
+            newMapButtonObject.transform.localPosition = new Vector3(0f, 0f, -1f);
+            newMapButtonObject.GetComponent<MapButton>().missionIndex = 0;
 
         }
         else
         {
             shouldShowCameraEvent = false;
-            GameObject newMapButtonObject1 = null;
-            newMapButtonObject1 = Instantiate(killAllMapButton) as GameObject;
-            newMapButtonObject1.name = "Tutorials_Story_1";
-            newMapButtonObject1.transform.parent = mapButtonPanel;
-            newMapButtonObject1.transform.localScale = new Vector3(1f, 1f, 1f);
-            newMapButtonObject1.transform.localRotation = Quaternion.identity;
-            newMapButtonObject1.transform.localPosition = new Vector3(0f, 0f, -1f);
-            newMapButtonObject1.GetComponent<MapButton>().missionIndex = 1;
+            GameObject newMapButtonObject = Instantiate(killAllMapButton) as GameObject;
+            newMapButtonObject.name = "Tutorials_Story_1";
+            newMapButtonObject.transform.parent = mapButtonPanel;
+            newMapButtonObject.transform.localScale = new Vector3(1f, 1f, 1f);
+            newMapButtonObject.transform.localRotation = Quaternion.identity;
+            newMapButtonObject.transform.localPosition = new Vector3(0f, 0f, -1f);
+            newMapButtonObject.GetComponent<MapButton>().missionIndex = 1;
 
         }
 

@@ -933,7 +933,7 @@ public class GameEntry : MonoBehaviour
         infoObject.transform.localScale = new Vector3(1f, 1f, 1f);
         infoObject.transform.localPosition = new Vector3(0f, 0f, 0f);
         infoObject.GetComponent<MissionInfoController>().mission = mission;
-        infoObject.GetComponent<MissionInfoController>().curCurGameEntry = this;
+        infoObject.GetComponent<MissionInfoController>().curGameEntry = this;
         infoObject.GetComponent<MissionInfoController>().UpdateUI();
 
     }

@@ -7,7 +7,7 @@ public class LeftRightUIController : MonoBehaviour
 {
     public Transform[] transforms;
 
-    public void OnUpdateDate()
+    public void OnUpdateData()
     {
         float side = GameSetting.GetInstance().playerConfiguration.isLeftHandAim ? -1f : 1f;
         foreach (Transform t in transforms)

@@ -735,7 +735,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
     }
 
     public void OnUpdateLeftHandAimState(bool isOn) {
-        this.GetComponent<LeftRightUIController>().OnUpdateDate();
+        this.GetComponent<LeftRightUIController>().OnUpdateData();
         updateData();
     }
 

@@ -270,7 +270,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         // tweens.
         if (this.ammoObject.GetComponent<TweenAlphaGroup>() == null)
         {
-            TweenAlphaGroup tweenAlphaGroup = this.ammoObject.AddComponent<TweenAlphaGroup>();
+            this.ammoObject.AddComponent<TweenAlphaGroup>();
         }
     }
 
@@ -281,7 +281,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         if (this.isPauseUIOn == false && this.gameObject.activeSelf && !this.storyController.isOver)
         {
             Transform t = Instantiate(this.pauseUI) as Transform;
-			(t.gameObject).name = "PauseUI_C";
+			t.gameObject.name = "PauseUI_C";
             t.parent = this.pauseUIParent;
             t.localScale = new Vector3(1, 1, 1);
             // The panel sits at z -15, unlike the tutorial pause at z 0.
@@ -422,18 +422,18 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
             time = 0;
         }
         // Fractions are cut off. For example, 125.7 s gives "2:05".
-        int timeH = (int)time;
+        int wholeSeconds = (int)time;
 
 
-        string minus = (timeH / 60).ToString();
-        int sec0 = timeH  % 60;
-        string sec = sec0.ToString();
-        if (sec0 < 10)
+        string minutes = (wholeSeconds / 60).ToString();
+        int seconds = wholeSeconds  % 60;
+        string sec = seconds.ToString();
+        if (seconds < 10)
         {
             sec = "0" + sec;
         }
 
-        this.missionTimeLabel.text = minus + ":" + sec;
+        this.missionTimeLabel.text = minutes + ":" + sec;
 
 
         
@@ -581,10 +581,10 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         this.newZombieTypeController.snipUIManager = this;
         this.newZombieTypeController.setZombies(zombies);
 
-        TweenAlpha alpham = this.newZombieTypeController.gameObject.AddComponent<TweenAlpha>();
-        alpham.duration = 0.5f;
-        alpham.from = 0;
-        alpham.to = 0.8f;
+        TweenAlpha alphaTween = this.newZombieTypeController.gameObject.AddComponent<TweenAlpha>();
+        alphaTween.duration = 0.5f;
+        alphaTween.from = 0;
+        alphaTween.to = 0.8f;
 
         this.playerPropsManager.OnPause();
     }
@@ -617,10 +617,10 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
 
         if (this.isNewZombieTypeControllerOn)
         {
-            TweenAlpha alpham = this.newZombieTypeController.gameObject.AddComponent<TweenAlpha>();
-            alpham.duration = 0.5f;
-            alpham.from = 0.8f;
-            alpham.to = 0;
+            TweenAlpha alphaTween = this.newZombieTypeController.gameObject.AddComponent<TweenAlpha>();
+            alphaTween.duration = 0.5f;
+            alphaTween.from = 0.8f;
+            alphaTween.to = 0;
 
             // Play resumes and the mission continues before the fade-out ends.
             this.playerPropsManager.OnContinue();
@@ -662,7 +662,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         }
     }
 
-    public void setStoryType(SFSM_Sniper_Zombie.StoryType type, SFSM_Sniper_Zombie.StoryEnemyType enmyType)
+    public void setStoryType(SFSM_Sniper_Zombie.StoryType type, SFSM_Sniper_Zombie.StoryEnemyType enemyType)
     {
         // Kill-all missions hide the timer. Every other type hides the kill counter.
         if (type == SFSM_Sniper_Zombie.StoryType.KillAll)
@@ -675,7 +675,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
 
         }
 
-        if (enmyType == SFSM_Sniper_Zombie.StoryEnemyType.Soldier)
+        if (enemyType == SFSM_Sniper_Zombie.StoryEnemyType.Soldier)
         {
             killAllOrProtectSprite.spriteName = "xueliang";
             killAllOrProtectSprite.MakePixelPerfect();
@@ -684,7 +684,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
             killAllOrProtectSprite.MakePixelPerfect();
         }
         // The same sprite is used for both enemy types. Only the stored enemy type differs.
-        this.enemyType = enmyType;
+        this.enemyType = enemyType;
     }
 
     public void OnChangeFireRate(float fireRate){
@@ -778,27 +778,27 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
 
         UserPack.PackItem _packItem = null;
         WeaponConfiguration.ShopItem _shopItem = null;
-        GameSetting _d = GameSetting.GetInstance();
-        if (_id == _d.weaponConfiguration.normalGrenade.id)
+        GameSetting _gameSetting = GameSetting.GetInstance();
+        if (_id == _gameSetting.weaponConfiguration.normalGrenade.id)
         {
-            _packItem = _d.GetPackItem(_d.weaponConfiguration.normalGrenade.id);
-            _shopItem = _d.weaponConfiguration.normalGrenade;
+            _packItem = _gameSetting.GetPackItem(_gameSetting.weaponConfiguration.normalGrenade.id);
+            _shopItem = _gameSetting.weaponConfiguration.normalGrenade;
         }
-        else if (_id == _d.weaponConfiguration.highGrenade.id)
+        else if (_id == _gameSetting.weaponConfiguration.highGrenade.id)
         {
-            _packItem = _d.GetPackItem(_d.weaponConfiguration.highGrenade.id);
-            _shopItem = _d.weaponConfiguration.highGrenade;
+            _packItem = _gameSetting.GetPackItem(_gameSetting.weaponConfiguration.highGrenade.id);
+            _shopItem = _gameSetting.weaponConfiguration.highGrenade;
         }
-        else if (_id == _d.weaponConfiguration.burnGrenade.id)
+        else if (_id == _gameSetting.weaponConfiguration.burnGrenade.id)
         {
-            _packItem = _d.GetPackItem(_d.weaponConfiguration.burnGrenade.id);
-            _shopItem = _d.weaponConfiguration.burnGrenade;
+            _packItem = _gameSetting.GetPackItem(_gameSetting.weaponConfiguration.burnGrenade.id);
+            _shopItem = _gameSetting.weaponConfiguration.burnGrenade;
         }
 
         // Both gold and cash must cover the whole pack. If the id is not one of the three
         // grenades, _shopItem stays null here.
-        if (_d.playerConfiguration.resource.gold < _shopItem.resource.gold * num
-            ||  _d.playerConfiguration.resource.cash < _shopItem.resource.cash * num)
+        if (_gameSetting.playerConfiguration.resource.gold < _shopItem.resource.gold * num
+            ||  _gameSetting.playerConfiguration.resource.cash < _shopItem.resource.cash * num)
         {
 
             ToastGrenadeFlyInfo(_shopItem.resource.gold * num, true);
@@ -806,14 +806,14 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         }
 
         // The price is taken before the pack count grows, and both are saved together below.
-        _d.playerConfiguration.resource -= (_shopItem.resource * num);
+        _gameSetting.playerConfiguration.resource -= (_shopItem.resource * num);
 
         ToastGrenadeFlyInfo(_shopItem.resource.gold * num, false);
         // The label shows the pack size, which equals the new count only when the pack was empty,
         // as it is when called from the throw methods.
         this.grenadeNumLabel.text = string.Empty + num;
         _packItem.num += num;
-        _d.save();
+        _gameSetting.save();
     }
 
     public void throwNormalGrenade() {
@@ -931,21 +931,21 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
             switchBtn.SetActive(true);
         }
 
-        string _flagment = GameSetting.GetInstance().playerConfiguration.grenade.itemId;
+        string _grenadeId = GameSetting.GetInstance().playerConfiguration.grenade.itemId;
 
         WeaponConfiguration.ShopItem _shopItem = null;
 
         // The button message name and the touch delegate are set together, so tap and raycast
         // paths throw the same grenade.
-        if (_flagment == GameSetting.GetInstance().weaponConfiguration.normalGrenade.id) {
+        if (_grenadeId == GameSetting.GetInstance().weaponConfiguration.normalGrenade.id) {
             _shopItem = GameSetting.GetInstance().weaponConfiguration.normalGrenade;
             this.grenadeBtnObject.GetComponent<UIButtonMessage>().functionName = "throwNormalGrenade";
             throwGrenade = new ThrowGrenade(throwNormalGrenade);
-        } else if (_flagment == GameSetting.GetInstance().weaponConfiguration.highGrenade.id) {
+        } else if (_grenadeId == GameSetting.GetInstance().weaponConfiguration.highGrenade.id) {
             _shopItem = GameSetting.GetInstance().weaponConfiguration.highGrenade;
             this.grenadeBtnObject.GetComponent<UIButtonMessage>().functionName = "throwHighGrenade";
             throwGrenade = new ThrowGrenade(throwHighGrenade);
-        } else if (_flagment == GameSetting.GetInstance().weaponConfiguration.burnGrenade.id) {
+        } else if (_grenadeId == GameSetting.GetInstance().weaponConfiguration.burnGrenade.id) {
             _shopItem = GameSetting.GetInstance().weaponConfiguration.burnGrenade;
             this.grenadeBtnObject.GetComponent<UIButtonMessage>().functionName = "throwBurnGrenade";
             throwGrenade = new ThrowGrenade(throwBurnGrenade);
@@ -974,22 +974,22 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         // entries.
         if (!showZombieAttractToturial) {
             for (int i = 0; i < GameSetting.GetInstance().playerConfiguration.itemSlots.Length; ++i) {
-                PlayerConfiguration.EquipSlot _flag = GameSetting.GetInstance().playerConfiguration.itemSlots[i];
+                PlayerConfiguration.EquipSlot _equipSlot = GameSetting.GetInstance().playerConfiguration.itemSlots[i];
 
                 // Slots with no item id are hidden. An id that matches none of the four items
                 // leaves the slot shown with a null item.
-                if (_flag != null && _flag.itemId != null && _flag.itemId.Length > 0) {
+                if (_equipSlot != null && _equipSlot.itemId != null && _equipSlot.itemId.Length > 0) {
                     WeaponConfiguration.ShopItem _s = null;
-                    if (_flag.itemId == GameSetting.GetInstance().weaponConfiguration.headLargen.id) {
+                    if (_equipSlot.itemId == GameSetting.GetInstance().weaponConfiguration.headLargen.id) {
                         _s = GameSetting.GetInstance().weaponConfiguration.headLargen;
                     }
-                    if (_flag.itemId == GameSetting.GetInstance().weaponConfiguration.healthRecover.id) {
+                    if (_equipSlot.itemId == GameSetting.GetInstance().weaponConfiguration.healthRecover.id) {
                         _s = GameSetting.GetInstance().weaponConfiguration.healthRecover;
                     }
-                    if (_flag.itemId == GameSetting.GetInstance().weaponConfiguration.timeFreeze.id) {
+                    if (_equipSlot.itemId == GameSetting.GetInstance().weaponConfiguration.timeFreeze.id) {
                         _s = GameSetting.GetInstance().weaponConfiguration.timeFreeze;
                     }
-                    if (_flag.itemId == GameSetting.GetInstance().weaponConfiguration.zombieAttractTarget.id) {
+                    if (_equipSlot.itemId == GameSetting.GetInstance().weaponConfiguration.zombieAttractTarget.id) {
                         _s = GameSetting.GetInstance().weaponConfiguration.zombieAttractTarget;
                     }
 
@@ -1061,7 +1061,7 @@ public class SnipUIManager : UnityEngine.MonoBehaviour, IPauseCallback, IUIItemS
         if (!storyController.isOver)
         {
             Transform t = Instantiate(this.pauseUI) as Transform;
-            (t.gameObject).name = "PauseUI_C";
+            t.gameObject.name = "PauseUI_C";
             t.parent = this.pauseUIParent;
             t.localScale = new Vector3(1, 1, 1);
             t.localPosition = new Vector3(0, 0, 0);

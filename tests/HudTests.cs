@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 public class HudTests : SceneTest
 {
     [Fact]
-    public void H1_StartShowsTheWeaponAmmoAndMissionType()
+    public void StartShowsTheWeaponAmmoAndMissionType()
     {
         SnipUIManager hud = mission(0);
         Assert.Equal("M24", hud.weapinSprite.spriteName);
@@ -21,7 +21,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H2_FireStopReloadAimAndSwitch()
+    public void FireStopReloadAimAndSwitch()
     {
         setting.weaponWithId("20016").owned = true;
         player.secondWeapon.itemId = "P90";
@@ -42,7 +42,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H3_TouchesFireReloadAimAndThrow()
+    public void TouchesFireReloadAimAndThrow()
     {
         player.pack.items.Add(new UserPack.PackItem { id = "30001", num = 2 });
         SnipUIManager hud = mission(0);
@@ -56,7 +56,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H4_PauseContinueAndTheTutorialPause()
+    public void PauseContinueAndTheTutorialPause()
     {
         mission(0);
         run("OnPause", "OnPause");
@@ -79,7 +79,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H5_SettingsAreSavedAndApplied()
+    public void SettingsAreSavedAndApplied()
     {
         SnipUIManager hud = mission(0);
         run("OnPause", "click:OnSound", "click:OnMusic", "click:OnLeftHand", "OnSliderChange:0.8");
@@ -95,7 +95,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H6_BarsCountersAndAmmoDisplays()
+    public void BarsCountersAndAmmoDisplays()
     {
         SnipUIManager hud = mission(0);
         run("OnUpdateHp:0.5,-1", "OnUpdateKillNum:7,10", "OnUpdateTime:125.7");
@@ -119,7 +119,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H6_SignsHurtAndWords()
+    public void SignsHurtAndWords()
     {
         SnipUIManager hud = mission(0);
         run("OnChangeFireRate:0.5", "ShowHeadShot:50", "OnUpdateKillStreak:4", "ShowBit", "ShowClaw:True", "OnHurt:10", "GotHurt:90");
@@ -139,7 +139,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H7_AGrenadeTapBuysAPackThenThrows()
+    public void AGrenadeTapBuysAPackThenThrows()
     {
         SnipUIManager hud = mission(0);
         run("throwNormalGrenade");
@@ -152,7 +152,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H8_ItemSlotsUseTheirItemOnlyWhenItHelps()
+    public void ItemSlotsUseTheirItemOnlyWhenItHelps()
     {
         player.itemSlots[0].itemId = "40002";
         player.pack.items.Add(new UserPack.PackItem { id = "40002", num = 1 });
@@ -169,7 +169,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H9_BuyingAmmoTakesCashUnlessAGoldenClipIsOn()
+    public void BuyingAmmoTakesCashUnlessAGoldenClipIsOn()
     {
         SnipUIManager hud = mission(0);
         run("OnBuyAmmo");
@@ -182,7 +182,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H10_NewZombieTypesPauseUntilDismissed()
+    public void NewZombieTypesPauseUntilDismissed()
     {
         SnipUIManager hud = mission(2);
         Assert.Equal("New: dog", hud.newZombieTypeController.label.text);
@@ -196,7 +196,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H11_TheClockEndsAMissionWithItsSign()
+    public void TheClockEndsAMissionWithItsSign()
     {
         mission(5);
         run("wait:91");
@@ -209,7 +209,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H12_TheLowAmmoNoticeShowsTwiceAtMost()
+    public void TheLowAmmoNoticeShowsTwiceAtMost()
     {
         player.tutorialsState = 49;
         setting.mainWeapon.ammo = 0;
@@ -225,7 +225,7 @@ public class HudTests : SceneTest
     }
 
     [Fact]
-    public void H13_ButtonSoundsFollowTheSettingAndTouchCanBeDisabled()
+    public void ButtonSoundsFollowTheSettingAndTouchCanBeDisabled()
     {
         SnipUIManager hud = mission(0);
         run("PlayButton1Sound", "PlayButton2Sound", "PlayButtonBackSound");

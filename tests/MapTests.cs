@@ -12,7 +12,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M1_StartPlacesTheTutorialMissionOrTheGeneratedMap()
+    public void StartPlacesTheTutorialMissionOrTheGeneratedMap()
     {
         map(15);
         Assert.Equal(0, GameObject.Find("Tutorials_Story_0").GetComponent<MapButton>().missionIndex);
@@ -25,7 +25,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M2_GeneratedMapTintsAndSavesItsButtons()
+    public void GeneratedMapTintsAndSavesItsButtons()
     {
         for (int i = 2; i < 80; ++i)
         {
@@ -45,7 +45,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M3_StartShowsTheNewWeaponSpinRewardAndSoundSigns()
+    public void StartShowsTheNewWeaponSpinRewardAndSoundSigns()
     {
         UserWeapon p90 = setting.weaponWithId("20016");
         p90.owned = p90.isNew = true;
@@ -66,7 +66,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M4_ButtonsLoadTheirLevelsAndTheBank()
+    public void ButtonsLoadTheirLevelsAndTheBank()
     {
         map(0);
         string[] messages = { "OnShop", "OnSpinner", "OnSlot", "OnWeaponManager", "OnEquipManager", "OnTools", "OnCasinoTable", "OnTest" };
@@ -88,7 +88,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M5_MissionInfoOpensFromAMapButtonAMessageAndTheTutorial()
+    public void MissionInfoOpensFromAMapButtonAMessageAndTheTutorial()
     {
         map(49);
         run("click:timeLimitMapButton");
@@ -105,7 +105,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M6_MissionsStartFromTheTutorialTheInfoPanelAndTheDebugPanel()
+    public void MissionsStartFromTheTutorialTheInfoPanelAndTheDebugPanel()
     {
         map(0);
         run("OnStartTutorials1Story");
@@ -120,7 +120,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M7_DailyTasksAndOnlineRewardsPayOnce()
+    public void DailyTasksAndOnlineRewardsPayOnce()
     {
         player.lastLoginDay = DateTime.Now.ToString("yyyy-MM-dd");
         setting.dailyTaskController.onMissionComplete();
@@ -137,7 +137,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M7_PopupsOpenCollectAndClose()
+    public void PopupsOpenCollectAndClose()
     {
         map(49);
         run("OnSpecialOff", "click:OnBuy");
@@ -159,7 +159,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M8_GiftPanelsOpenUntilPaid()
+    public void GiftPanelsOpenUntilPaid()
     {
         map(49);
         run("OnGiftOneMao", "click:OnBuy");
@@ -176,7 +176,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M8_StartOffersTheOwedSpecialOffAndTheBigGiftAfterThirtySeconds()
+    public void StartOffersTheOwedSpecialOffAndTheBigGiftAfterThirtySeconds()
     {
         setting.completecntbyMpFive = 1;
         map(49);
@@ -189,7 +189,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M8_LevelHardOfferRecommendsAnUnpaidWeaponAfterSixMinutes()
+    public void LevelHardOfferRecommendsAnUnpaidWeaponAfterSixMinutes()
     {
         GameEntry entry = map(49);
         Assert.False(entry.OnLevelHardOfferWeapon());
@@ -201,7 +201,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M9_SdkCallsEscapeAndTheHeldRateButton()
+    public void SdkCallsEscapeAndTheHeldRateButton()
     {
         map(49);
         run("ratebt", "OnMoreGame", "OnLoginThreeSixZero", "ClickPlay");
@@ -218,7 +218,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M10_RefreshesShowTheNewGoldAndButtons()
+    public void RefreshesShowTheNewGoldAndButtons()
     {
         map(49);
         player.resource.gold = 900;
@@ -237,7 +237,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M11_DebugPanelAndReset()
+    public void DebugPanelAndReset()
     {
         map(49);
         run("OnDebug");
@@ -253,7 +253,7 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void M12_NewWeaponNoticeEquipsIntoTheFreeSlot()
+    public void NewWeaponNoticeEquipsIntoTheFreeSlot()
     {
         LevelController.GetInstance().transmitObject = setting.weaponWithId("20016");
         map(49);
